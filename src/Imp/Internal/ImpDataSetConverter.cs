@@ -2,14 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
-using Common.Data.Common;
 using Common.Data.Helpers;
 using Common.Data.Impedance.Reflex;
 using Common.Data.Impedance.Tympanometry;
 using Common.Interfaces.Data;
 using Common.Interfaces.Enums;
-using Seldavex.MvvmTools.Extensions;
-using Seldavex.SuiteTools.Helpers.Converters;
 
 namespace NoahData
 {
@@ -77,7 +74,7 @@ namespace NoahData
 
             var xCompliance = new NoahImpXElement("ComplianceCurve");
 
-            var curveData = tympCurveData.OrderByDescending(p => p.Pressure);
+            IEnumerable<TympDataPoint> curveData = tympCurveData.OrderByDescending(p => p.Pressure);
             if (tympCurveData.Count > 250)
             {
                 curveData = curveData.Skip((tympCurveData.Count - 250) / 2).Take(250);

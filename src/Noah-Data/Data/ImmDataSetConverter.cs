@@ -5,12 +5,10 @@ using System.Linq;
 using System.Xml;
 using System.Xml.Linq;
 using System.Xml.Serialization;
-using Common.Data.Helpers;
 using Common.Data.Impedance.Reflex;
 using Common.Data.Impedance.Tympanometry;
 using Common.Interfaces.Data;
 using Common.Interfaces.Enums;
-using Seldavex.MvvmTools.Extensions;
 using NoahData.XSD.Admittance;
 using ReflexTest_Type = NoahData.XSD.Admittance.ReflexTest_Type;
 using ItemChoiceType = NoahData.XSD.Admittance.ItemChoiceType;
@@ -96,8 +94,8 @@ namespace NoahData
             {
                 TestType = ReflexTestType_Type.Reflex,
                 Frequency = reflexDataLine.Frequency,
-                SignalType = TypeConverter.ToImpSignalType(reflexDataLine.SignalType),
-                SignalOutput = TypeConverter.ToImpOutputType(reflexDataLine.OutputType),
+                SignalType = XSD.Admittance.TypeConverter.ToImpSignalType(reflexDataLine.SignalType),
+                SignalOutput = XSD.Admittance.TypeConverter.ToImpOutputType(reflexDataLine.OutputType),
                 Pressure = reflexDataLine.Pessure,
                 ProbeFrequency = reflexDataLine.ProbeFrequency,
                 CanalVolume = GetCanalVolumeFromDataLine(reflexDataLine.Volume)
@@ -236,7 +234,7 @@ namespace NoahData
         {
             TympanogramTest_Type result = new TympanogramTest_Type
             {
-                Result = TypeConverter.ToImpTympResultType(curveData.TympResultType),
+                Result = XSD.Admittance.TypeConverter.ToImpTympResultType(curveData.TympResultType),
                 MeasurementCondition =
                 {
                     ProbeFrequency = GenerateProbeFrequency(curveData.ProbeFrequency)
@@ -275,8 +273,8 @@ namespace NoahData
                 reflexTest?.AdmittanceMeasurementCondition?.TestType != ReflexTestType_Type.Undefined)
                 return null; // We don't handle those
             dataLine.Frequency = reflexTest.AdmittanceMeasurementCondition.Frequency.Value;
-            dataLine.SignalType = TypeConverter.ToImpSignalType(reflexTest.AdmittanceMeasurementCondition.SignalType);
-            dataLine.OutputType = TypeConverter.ToImpOutputType(reflexTest.AdmittanceMeasurementCondition.SignalOutput);
+            dataLine.SignalType = XSD.Admittance.TypeConverter.ToImpSignalType(reflexTest.AdmittanceMeasurementCondition.SignalType);
+            dataLine.OutputType = XSD.Admittance.TypeConverter.ToImpOutputType(reflexTest.AdmittanceMeasurementCondition.SignalOutput);
             dataLine.Pessure = reflexTest.AdmittanceMeasurementCondition.Pressure ?? 0;
             if (dataLine.Pessure == UNDEFINED)
                 dataLine.Pessure = 0;

@@ -1,21 +1,12 @@
 using Common.Data.Aud.ACT;
 using Common.Data.Aud.Audiometry;
 using Common.Data.Aud.Common;
-using Common.Data.Aud.SPIN;
 using Common.Data.Aud.Speech;
-using Common.Data.Aud.Speech.SpeechRecognition;
 using Common.Data.Aud.SpeechRecognition;
-using Common.Data.Aud.UCL;
 using Common.Data.Aud.WordRecognition;
 using Common.Data.Common;
 using Common.Data.Helpers;
 using Common.Data.VROA;
-using Common.FittingTest.Aud.SessionData.Aud.AudiometrySessionData;
-using Common.FittingTest.Aud.SessionData.Aud.ConfusionRecognitionSessionData;
-using Common.FittingTest.Aud.SessionData.Aud.MostComfortableLevelSessionData;
-using Common.FittingTest.Aud.SessionData.Aud.PBKSessionDatas;
-using Common.FittingTest.Aud.SessionData.Aud.SpinSessionData;
-using Common.Interfaces.Constants;
 using Common.Interfaces.Data;
 using Common.Interfaces.Enums;
 using Common.Interfaces.Sessions;
@@ -47,7 +38,7 @@ namespace NoahData
 
             if (!m_useACforIP.HasValue)
             {
-                var registryValue = Registry.LocalMachine.OpenSubKey("SOFTWARE\\SelviTix\\NOAH", false)?.GetValue("UseACforIP", 0);
+                var registryValue = Registry.LocalMachine?.OpenSubKey("SOFTWARE\\SelviTix\\NOAH", false)?.GetValue("UseACforIP", 0);
                 if (registryValue is int value)
                     m_useACforIP = value != 0;
             }

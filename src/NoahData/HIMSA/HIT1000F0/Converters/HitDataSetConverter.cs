@@ -23,7 +23,7 @@ namespace NoahData
         public static IEnumerable<IDataSet> GetDataSet(XElement xElement)
         {
             var result = new List<IDataSet>();
-            foreach (var node in xElement.Nodes())
+            foreach (var node in xElement.NoahHitElements("HearingInstrumentTest").Nodes())
             {
                 if (node is XElement xNode)
                 {
@@ -189,9 +189,9 @@ namespace NoahData
 
             data.Points = new[]
             {
-                new ProbePoint(data.Frequency, dataNode.NoahHitElement("Fx1").Convert(0), 0),
-                new ProbePoint(data.Frequency*2, dataNode.NoahHitElement("Fx2").Convert(0), 0),
-                new ProbePoint(data.Frequency*3, dataNode.NoahHitElement("Fx3").Convert(0),0)
+                new ProbePoint(data.Frequency, 0, dataNode.NoahHitElement("Fx1").Convert(0.0)),
+                new ProbePoint(data.Frequency*2, 0, dataNode.NoahHitElement("Fx2").Convert(0.0)),
+                new ProbePoint(data.Frequency*3, 0, dataNode.NoahHitElement("Fx3").Convert(0.0))
             };
             data.Thd = dataNode.NoahHitElement("ThirdHD").Convert(0);
             return data;
@@ -294,7 +294,7 @@ namespace NoahData
         {
             return new HitDataConditions
             {
-                SignalType = noahElement.NoahHitElement("SignalType").ToSignalAud(),
+                SignalType = System.Enum.TryParse(noahElement.NoahHitElement("SignalType")?.Value, out HitSignalType signalType) ? signalType : HitSignalType.Undefined,
                 OutputType = noahElement.NoahHitElement("SignalOutput").ToOutputHit(),
                 Level = noahElement.NoahHitElement("SignalLevel").Convert(0),
                 Frequency = noahElement.NoahHitElement("SignalFrequency").Convert(0)
@@ -641,7 +641,7 @@ namespace NoahData
             testIdElement.Add(data.Conditions.ToXmlBc(testId));
             for (var i = 0; i < data.Points.Length && i < 169; i++)
             {
-                testIdElement.Add(data.Points[i].ToXml());
+                testIdElement.Add(new BatteryCurrentPoint(data.Points[i].Frequency, data.Points[i].Input).ToXml());
             }
             return testIdElement;
         }

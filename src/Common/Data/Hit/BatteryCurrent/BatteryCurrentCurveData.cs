@@ -1,0 +1,8 @@
+using Common.Data.Hit.Common;
+
+namespace Common.Data.Hit.BatteryCurrent
+{
+    public class BatteryCurrentCurveData : HitProbeCurveData
+    {
+    }
+}

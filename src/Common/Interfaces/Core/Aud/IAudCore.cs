@@ -1,0 +1,7 @@
+namespace Common.Interfaces.Core.Aud
+{
+    public interface IAudCore
+    {
+        ITransducerManager TransducerManager { get; }
+    }
+}

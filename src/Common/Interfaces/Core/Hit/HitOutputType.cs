@@ -1,0 +1,9 @@
+namespace Common.Interfaces.Core.Hit
+{
+    public enum HitOutputType
+    {
+        Undefined,
+        InternalBox,
+        InternalBoxInductionCoil
+    }
+}

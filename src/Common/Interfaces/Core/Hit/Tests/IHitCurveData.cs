@@ -1,0 +1,6 @@
+namespace Common.Interfaces.Core.Hit.Tests
+{
+    public interface IHitCurveData
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using Common.Interfaces.Enums;
+
+namespace Common.Interfaces.Data
+{
+    public interface IDataSet
+    {
+        TestId TestId { get; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Common.Interfaces.Enums
+{
+    public enum Earside
+    {
+        Undefined,
+        Left,
+        Right,
+        Binaural
+    }
+}

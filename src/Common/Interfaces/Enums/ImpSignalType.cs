@@ -1,0 +1,15 @@
+namespace Common.Interfaces.Enums
+{
+    public enum ImpSignalType
+    {
+        Unknown,
+        PureTone,
+        MultiTone,
+        NarrowBandNoise,
+        BroadBandNoise,
+        LowPassNoise,
+        HighPassNoise,
+        Tone,
+        Noise
+    }
+}

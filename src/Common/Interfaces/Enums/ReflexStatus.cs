@@ -1,0 +1,11 @@
+namespace Common.Interfaces.Enums
+{
+    public enum ReflexStatus
+    {
+        NotSet,
+        Found,
+        NotFound,
+        Detected = Found,
+        NotDetected = NotFound
+    }
+}

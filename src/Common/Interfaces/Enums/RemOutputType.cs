@@ -1,0 +1,11 @@
+namespace Common.Interfaces.Enums
+{
+    public enum RemOutputType
+    {
+        Unknown,
+        FreeField,
+        InternalBox,
+        InternalBoxCoil,
+        AirConduction
+    }
+}
