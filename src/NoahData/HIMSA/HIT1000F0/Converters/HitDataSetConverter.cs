@@ -193,7 +193,7 @@ namespace NoahData
                 new ProbePoint(data.Frequency*2, 0, dataNode.NoahHitElement("Fx2").Convert(0.0)),
                 new ProbePoint(data.Frequency*3, 0, dataNode.NoahHitElement("Fx3").Convert(0.0))
             };
-            data.Thd = dataNode.NoahHitElement("ThirdHD").Convert(0);
+            data.Thd = dataNode.NoahHitElement("ThirdHD").Convert(0.0);
             return data;
         }
 
