@@ -396,7 +396,7 @@ namespace NoahData
             {
                 xEann.Add(recalcReurPoints[i].PointToXml("REUR"));
             }
-            for (int i = 0; i < recalcReurPoints.Length; i++)
+            for (int i = 0; i < recalcReorPoints.Length; i++)
             {
                 xEann.Add(recalcReorPoints[i].PointToXml("REOR"));
             }

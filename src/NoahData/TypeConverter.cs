@@ -399,7 +399,7 @@ namespace NoahData
                 case "ISTS-MPO" : return SignalType.UserDefined;
                 case "OwnVoice" : return SignalType.Microphone;
                 case "RainbowPassage" : return SignalType.Rainbow;
-                case "craUrgnmn":
+                case "IcraUrgnmn":
                 case "IcraUrgnml":
                 case "IcraUrgnmr":
                 case "Icra3bsmnfn":
