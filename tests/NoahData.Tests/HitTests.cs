@@ -143,7 +143,7 @@ namespace NoahData.Tests
         [InlineData("Tone", "InternalBox", HitSignalType.Tone, HitOutputType.InternalBox, "Tone", "InternalBox")]
         [InlineData("User3", "FreeFieldInductionCoil", HitSignalType.User3, HitOutputType.InternalBoxInductionCoil, "User3", "InternalBoxCoil")]
         [InlineData("Warble", "InternalBoxCoil", HitSignalType.Warble, HitOutputType.InternalBoxInductionCoil, "WhiteNoise", "InternalBoxCoil")]
-        [InlineData("SpeechNoise", "FreeField", HitSignalType.Undefined, HitOutputType.Undefined, "Undefined", "Undefined")]
+        [InlineData("SpeechNoise", "FreeField", HitSignalType.FilteredSpeechNoise, HitOutputType.Undefined, "SpeechNoise", "Undefined")]
         public void HitSignalAndOutput_AreReadByTheirLiteralAndWrittenThroughTheirMapping(string signal, string output,
             HitSignalType readSignal, HitOutputType readOutput, string writtenSignal, string writtenOutput)
         {

@@ -170,18 +170,33 @@ namespace NoahData.Tests
         }
 
         [Theory]
-        [InlineData("PureTone")]
-        [InlineData("MultiTone")]
-        [InlineData("NarrowBandNoise")]
-        [InlineData("BroadBandNoise")]
-        [InlineData("LowPassNoise")]
-        [InlineData("HighPassNoise")]
-        public void XsdTypeConverter_MapsSignalTypesByName(string name)
+        [InlineData((short)500)]
+        [InlineData((short)501)]
+        public void Impedance500_NarrowBandNoiseReflex_IsWrittenAsNarrowBandNoise(short format)
+        {
+            var root = XElement.Load(Samples.PathOf(Imp500));
+            root.Descendants(Ns500 + "SignalType").ToList().ForEach(e => e.Value = "NarrowBandNoise");
+            var data = DataSetConverter.LoadFromXML(root).ToList();
+
+            var xml = Samples.Write(ModuleId.IMM, data, format);
+
+            Assert.All(data.OfType<ReflexDataSet>().Single(), l => Assert.Equal(ImpSignalType.NarrowBandNoise, l.SignalType));
+            Assert.Equal(new[] { "NarrowBandNoise" }, xml.Descendants().Where(e => e.Name.LocalName == "SignalType").Select(e => e.Value).Distinct());
+        }
+
+        [Theory]
+        [InlineData("PureTone", ImpSignalType.Tone)]
+        [InlineData("MultiTone", ImpSignalType.MultiTone)]
+        [InlineData("NarrowBandNoise", ImpSignalType.Noise)]
+        [InlineData("BroadBandNoise", ImpSignalType.BroadBandNoise)]
+        [InlineData("LowPassNoise", ImpSignalType.LowPassNoise)]
+        [InlineData("HighPassNoise", ImpSignalType.HighPassNoise)]
+        public void XsdTypeConverter_MapsSignalTypesByName(string name, ImpSignalType suite)
         {
             var signal = XsdConverter.ToImpSignalType(Enum.Parse<SignalType_Type>(name));
 
             Assert.Equal(name, signal.ToString());
-            Assert.Equal(name, XsdConverter.ToImpSignalType(signal).ToString());
+            Assert.Equal(name, XsdConverter.ToImpSignalType(suite).ToString());
         }
 
         [Theory]

@@ -9,7 +9,7 @@ namespace Common.Interfaces.Enums
         BroadBandNoise,
         LowPassNoise,
         HighPassNoise,
-        Tone,
-        Noise
+        Tone = PureTone,
+        Noise = NarrowBandNoise
     }
 }

@@ -14,6 +14,7 @@ namespace Common.Interfaces.Core.Hit
         UserDefined1,
         UserDefined2,
         User2,
-        User3
+        User3,
+        SpeechNoise = FilteredSpeechNoise
     }
 }
