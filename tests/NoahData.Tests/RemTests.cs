@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Xml.Linq;
 using Common.Data.Rem.Common;
 using Common.Data.Rem.OcclusionEffect;
@@ -152,12 +153,15 @@ namespace NoahData.Tests
             var result = recalculations.Calc(points, true).ToList();
 
             Assert.Equal(new[] { 63, 99, 125, 157, 198 }, result.Select(p => p.Frequency));
-            double[] expected = { 60, 10 * Math.Log10(4e6), 10 * Math.Log10(7e6), 60, 60 };
+            double[] expected = { 60, 10 * Math.Log10(4e6), 10 * Math.Log10(4e6), 10 * Math.Log10(4e6), 60 };
             for (int i = 0; i < expected.Length; i++)
             {
                 Assert.Equal(expected[i], result[i].Output, 6);
                 Assert.Equal(expected[i] - 10, result[i].Input, 6);
             }
+
+            var fromZero = Task.Run(() => new OctaveRecalculations().CalcBins(3, 0, 200));
+            Assert.True(fromZero.Wait(TimeSpan.FromSeconds(10)) && fromZero.Result);
         }
 
         [Theory]

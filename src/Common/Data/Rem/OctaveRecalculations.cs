@@ -44,7 +44,7 @@ namespace NoahData
                 while (true)
                 {
                     Bin bin = new Bin() { Center = Index2Frequency(index, bandsPerOctave) };
-                    if (bin.Center < minFreq)
+                    if (bin.Center < minFreq || bin.Center == 0)
                     {
                         break;
                     }
@@ -99,6 +99,7 @@ namespace NoahData
 
                 double input_sum = 0;
                 int count = 0;
+                int first = low;
                 high = low;
 
                 while (high < points.Length && points[high].Frequency <= bin.High)
@@ -114,9 +115,9 @@ namespace NoahData
                         input_sum += Db2Pow(points[high].Input);
                         count++;
                     }
-                    if (high != 0)
+                    if (first != 0)
                     {
-                        input_sum += Db2Pow(points[high - 1].Input);
+                        input_sum += Db2Pow(points[first - 1].Input);
                         count++;
                     }
                 }
@@ -141,9 +142,9 @@ namespace NoahData
                             output_sum += Db2Pow(points[low].Output);
                             count++;
                         }
-                        if (low != 0)
+                        if (first != 0)
                         {
-                            output_sum += Db2Pow(points[low - 1].Output);
+                            output_sum += Db2Pow(points[first - 1].Output);
                             count++;
                         }
                     }
