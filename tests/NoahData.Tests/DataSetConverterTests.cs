@@ -61,8 +61,9 @@ namespace NoahData.Tests
         [Fact]
         public void ConvertToXml_GivesIndentedUtf8WithoutByteOrderMark()
         {
-            var stream = (MemoryStream)DataSetConverter.ConvertToXML(Samples.SessionOf(ModuleId.REM, new IDataSet[0]), null);
-            var bytes = stream.ToArray();
+            var read = new MemoryStream();
+            DataSetConverter.ConvertToXML(Samples.SessionOf(ModuleId.REM, new IDataSet[0]), null).CopyTo(read);
+            var bytes = read.ToArray();
             var text = Encoding.UTF8.GetString(bytes);
 
             Assert.Equal((byte)'<', bytes[0]);

@@ -127,6 +127,7 @@ namespace NoahData
 				{
 					noahElement.Save(writer);
 				}
+				memoryStream.Position = 0;
 			}
 			return memoryStream;
 		}
