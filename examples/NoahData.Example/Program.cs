@@ -1,9 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Common.Data.Hit.Common;
 using Common.Interfaces.Core.Aud;
-using Common.Interfaces.Core.Hit.Tests;
 using Common.Interfaces.Data;
 using Common.Interfaces.Enums;
 using Common.Interfaces.Sessions;
@@ -40,23 +38,11 @@ var session = new Session { ModuleId = (int)module };
 foreach (var dataSet in dataSets)
 {
     Console.WriteLine($"{dataSet.TestId}: {((ICollection)dataSet).Count} curves");
-    session.Add(Typed(dataSet));
-}
-
-// The HIT writer takes the typed sets that a HIT module measures, while the reader gives HitDataSet<IHitCurveData>.
-static IDataSet Typed(IDataSet dataSet)
-{
-    if (dataSet is not HitDataSet<IHitCurveData> hit || hit.Count == 0)
-        return dataSet;
-    var typed = (IList)Activator.CreateInstance(typeof(HitDataSet<>).MakeGenericType(hit[0].GetType()), hit.TestId);
-    foreach (var curve in hit)
-        typed.Add(curve);
-    return (IDataSet)typed;
+    session.Add(dataSet);
 }
 
 var format = args.Length > 2 ? short.Parse(args[2]) : DataSetConverter.GetFormat(module);
 using var xml = DataSetConverter.ConvertToXML(session, format);
-xml.Position = 0;
 xml.CopyTo(Console.OpenStandardOutput());
 Console.WriteLine();
 return 0;

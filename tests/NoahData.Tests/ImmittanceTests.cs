@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using System.Xml.Serialization;
 using Common.Data.Impedance.Reflex;
 using Common.Data.Impedance.Tympanometry;
 using Common.Interfaces.Data;
@@ -29,7 +31,7 @@ namespace NoahData.Tests
             {
                 "226 Hz, V 1.05, Y 0.75 at -15, grad 90, 200 daPa/s: 200=0.2 100=0.35 -15=0.75 -100=0.4 -200=0.22",
                 "1000 Hz, V 0.75, Y 1.25 at -100, grad 0, none daPa/s: 200=0.25 100=0.5 0=0.75 -100=1.25 -200=0.5",
-            }, tymp.Select(c => Text(c)));
+            }, tymp.Select(Text));
             Assert.Equal(new[] { TympResultType.A, TympResultType.None }, tymp.Select(c => c.TympResultType));
 
             var reflex = Assert.IsType<ReflexDataSet>(data[1]);
@@ -52,7 +54,7 @@ namespace NoahData.Tests
             Assert.Equal(Ns500 + "AcousticImpedanceCompleteMeasurement", xml.Name);
             Assert.Equal("500", (string)xml.Attribute("Version"));
             Assert.All(xml.Descendants(Ns500 + "RecordMode"), e => Assert.Equal("Compensated", e.Value));
-            Assert.Equal(Describe(data, true), Describe(DataSetConverter.LoadFromXML(xml.ToString()), true));
+            Assert.Equal(Describe(data), Describe(DataSetConverter.LoadFromXML(xml.ToString())));
         }
 
         [Fact]
@@ -65,7 +67,7 @@ namespace NoahData.Tests
             {
                 "678 Hz, V 0.9, Y 1.1 at -50, grad 110, 100 daPa/s: 200=0.1 100=0.2 0=0.6 -50=1.1 -150=0.3 -300=0.1",
                 "226 Hz, V 1.1, Y 0.6 at -150, grad 140, 200 daPa/s: 200=0.2 100=0.3 0=0.45 -150=0.6 -300=0.25",
-            }, tymp.Select(c => Text(c)));
+            }, tymp.Select(Text));
             Assert.Equal(new[] { TympResultType.None, TympResultType.C }, tymp.Select(c => c.TympResultType));
 
             var line = Assert.Single(Assert.IsType<ReflexDataSet>(data[1]));
@@ -91,7 +93,7 @@ namespace NoahData.Tests
                     Assert.Equal("501", (string)xml.Attribute("Version"));
                     Assert.Equal(2, xml.Descendants(Ns501 + "MeasuredAdmittancePoints").Count());
                     Assert.Equal(data.OfType<ReflexDataSet>().Single().Sum(l => l.Count), xml.Descendants(Ns501 + "DeltaY").Count());
-                    Assert.Equal(Describe(data, false), Describe(DataSetConverter.LoadFromXML(xml.ToString()), false));
+                    Assert.Equal(Describe(data), Describe(DataSetConverter.LoadFromXML(xml.ToString())));
                 }
             }
             finally
@@ -123,6 +125,7 @@ namespace NoahData.Tests
         }
 
         [Theory]
+        [InlineData(null, 1.05)]
         [InlineData("MilliLiter", 1.05)]
         [InlineData("CubicCentimetrer", 1.05)]
         [InlineData("Degree", 1.05)]
@@ -130,7 +133,11 @@ namespace NoahData.Tests
         public void Impedance500_Compliance_IsDividedByItsUnitFactor(string unit, double volume)
         {
             var root = XElement.Load(Samples.PathOf(Imp500));
-            Child(Child(Child(root, "TympanogramTest"), "CanalVolume"), "ComplianceUnit").Elements().First().Value = unit;
+            var unitElement = Child(Child(Child(root, "TympanogramTest"), "CanalVolume"), "ComplianceUnit");
+            if (unit == null)
+                unitElement.Remove();
+            else
+                unitElement.Elements().First().Value = unit;
 
             var tymp = DataSetConverter.LoadFromXML(root).OfType<TympDataSet>().Single();
 
@@ -140,16 +147,44 @@ namespace NoahData.Tests
         [Theory]
         [InlineData(Imp500, "MaximumCompliance")]
         [InlineData(Adm501, "MaximumAdmittance")]
-        public void Tympanogram_WithoutMaximum_TakesPeakPoint_WithoutCanalVolume_IsLeftOut(string name, string maximum)
+        public void Tympanogram_WithoutMaximum_TakesPeakPoint_WithoutCanalVolumeGradientOrPressure_IsKeptAndWrittenAs501(string name, string maximum)
         {
             var root = XElement.Load(Samples.PathOf(name));
             var tests = root.Elements().Where(e => e.Name.LocalName == "TympanogramTest").ToList();
             Child(tests[0], maximum).Remove();
-            Child(tests[1], "CanalVolume").Remove();
+            tests[1].Elements().Where(e => e.Name.LocalName is "CanalVolume" or "Gradient" or "Pressure").Remove();
 
-            var curve = Assert.Single(DataSetConverter.LoadFromXML(root).OfType<TympDataSet>().Single());
+            var data = DataSetConverter.LoadFromXML(root).ToList();
+            var curves = data.OfType<TympDataSet>().Single();
+            Assert.Equal(curves[0].Max(p => p.Impedance), curves[0].Compliance.Value, 6);
+            Assert.Null(curves[1].Volume);
+            Assert.Null(curves[1].EarPressure);
 
-            Assert.Equal(curve.Max(p => p.Impedance), curve.Compliance.Value, 6);
+            curves[1].Compliance = null;
+            var again = DataSetConverter.LoadFromXML(Samples.Write(ModuleId.IMM, data, 501));
+            curves[1].CalculateCompliance();
+            Assert.Equal(Describe(data), Describe(again));
+        }
+
+        [Fact]
+        public void Impedance500_ReflexCurveWithoutPoints_IsReadWithTheOtherTests()
+        {
+            var root = XElement.Load(Samples.PathOf(Imp500));
+            Child(root, "ReflexTest").Descendants(Ns500 + "ReflexPoint").Remove();
+
+            var data = DataSetConverter.LoadFromXML(root).ToList();
+
+            Assert.Equal(2, data.OfType<TympDataSet>().Single().Count);
+            Assert.Equal(new[] { 0, 3, 3, 3 }, data.OfType<ReflexDataSet>().Single().SelectMany(l => l).Select(c => c.Count).OrderBy(n => n));
+        }
+
+        [Fact]
+        public void Admittance501Notes_WithoutCalibrationDate_LeaveTheDateOut()
+        {
+            var text = new StringWriter();
+            new XmlSerializer(typeof(AcousticImmittanceAssessment)).Serialize(text, new AcousticImmittanceAssessment { Notes = new MeasurementNotes_Type { TympanometerMakeModel = "AT235" } });
+
+            Assert.Equal(new[] { "TympanometerMakeModel" }, XElement.Parse(text.ToString()).Element(Ns501 + "Notes").Elements().Select(e => e.Name.LocalName));
         }
 
         [Theory]
@@ -233,17 +268,17 @@ namespace NoahData.Tests
 
         private static string N(double? value) => value is double v ? I($"{Math.Round(v, 6)}") : "none";
 
-        private static string Text(TympCurveData c, bool sweepSpeed = true) =>
-            I($"{c.ProbeFrequency} Hz, V {N(c.Volume)}, Y {N(c.Compliance)} at {c.EarPressure}, grad {N(c.Gradient)}, {(sweepSpeed ? N(c.SweepSpeed) : "?")} daPa/s:")
+        private static string Text(TympCurveData c) =>
+            I($"{c.ProbeFrequency} Hz, V {N(c.Volume)}, Y {N(c.Compliance)} at {c.EarPressure}, grad {N(c.Gradient)}, {N(c.SweepSpeed)} daPa/s:")
             + string.Concat(c.Select(p => I($" {p.Pressure}={N(p.Impedance)}")));
 
         private static string Text(ReflexDataLine l) =>
             I($"{l.Frequency} Hz {l.SignalType}, {l.Pessure} daPa, probe {l.ProbeFrequency}, V {N(l.Volume)}")
             + string.Concat(l.Select(c => I($"; {c.Level} dB max {N(c.MaxImpedanceLevel)}:") + string.Concat(c.Select(p => I($" {p.Time}={N(p.Impedance)}")))));
 
-        private static IEnumerable<string> Describe(IEnumerable<IDataSet> data, bool sweepSpeed) =>
+        private static IEnumerable<string> Describe(IEnumerable<IDataSet> data) =>
             data.Select(d => d.TestId.ToString())
-                .Concat(data.OfType<TympDataSet>().SelectMany(t => t).Select(c => Text(c, sweepSpeed) + (int)c.TympResultType))
+                .Concat(data.OfType<TympDataSet>().SelectMany(t => t).Select(c => Text(c) + (int)c.TympResultType))
                 .Concat(data.OfType<ReflexDataSet>().SelectMany(r => r).Select(l => Text(l) + (int)l.OutputType + string.Concat(l.Select(c => (int)c.Status))));
     }
 }

@@ -333,14 +333,14 @@ namespace NoahData
             foreach (var refPoint in xReflexCurve.NoahImpElements("ReflexPoint"))
             {
                 var xCompliance = refPoint.NoahImpElement("Compliance");
-                double? compliance = ConvertCompliance(xCompliance, xUnit) ?? 0;
+                double? compliance = ConvertCompliance(xCompliance, xUnit);
                 if (compliance != null)
                 {
                     reflexCurveData.Add(new ReflexDataPoint { Time = (int)(TypeConverter.Convert<double>(refPoint.NoahImpElement("Time"), 0) * 1000), Impedance = compliance.Value });
                 }
             }
 
-            reflexCurveData.MaxImpedanceLevel = reflexCurveData.Max(n => n.Impedance);
+            reflexCurveData.MaxImpedanceLevel = reflexCurveData.Select(n => n.Impedance).DefaultIfEmpty().Max();
 
             reflexCurveData.Level = xMeasurementCondition.NoahImpElement("SignalLevel").Convert(0);
             reflexCurveData.Status =
@@ -387,11 +387,11 @@ namespace NoahData
                 xComplianceUnit = unitElement;
             }
 
+            realComp = TypeConverter.Convert<double>(xCompliance.NoahImpElement("ArgumentCompliance1"), 0);
+            imgComp = TypeConverter.Convert<double>(xCompliance.NoahImpElement("ArgumentCompliance2"), 0);
+
             if (xComplianceUnit != null)
             {
-                realComp = TypeConverter.Convert<double>(xCompliance.NoahImpElement("ArgumentCompliance1"), 0);
-                imgComp = TypeConverter.Convert<double>(xCompliance.NoahImpElement("ArgumentCompliance2"), 0);
-
                 switch (xComplianceUnit.Value)
                 {
                     case "MilliMho":
@@ -442,12 +442,7 @@ namespace NoahData
             var compensated = xMeasurementCondition.NoahImpElement("RecordMode")?.Value != "NonCompensated";
 
             var volume = ConvertToCanalVolume(xElement, tympCurveData.ProbeFrequency);
-            if (volume == null)
-            {
-                return null;
-            }
-
-            tympCurveData.Volume = volume.Value;
+            tympCurveData.Volume = volume;
 
             tympCurveData.SweepSpeed = TypeConverter.Convert<int?>(xMeasurementCondition.NoahImpElement("SweepSpeed"), null);
             if (tympCurveData.SweepSpeed == -32767 || tympCurveData.SweepSpeed == 0)

@@ -243,14 +243,13 @@ namespace NoahData
 
             result.MeasurementCondition = GenerateSweepSpeed(curveData.SweepSpeed);
             result.CanalVolume = GenerateCanalVolume(curveData.Volume);
-            if (curveData.Volume == null)
-                return null;
             var curve = GenerateTympDataPointArray(curveData);
             if (((AdmittanceCurve_TypeMeasured)(curve.Item))?.MeasuredAdmittancePoints.Length == 0)
                 return null;
             result.AdmittanceCurve = curve;
             result.MeasurementCondition = new TympanogramMeasurementConditions_Type
             {
+                SweepSpeed = result.MeasurementCondition.SweepSpeed,
                 RecordMode = RecordingMode_Type.Compensated,
                 ProbeFrequency = new TympanogramMeasurementConditions_TypeProbeFrequency()
                 {
@@ -258,7 +257,7 @@ namespace NoahData
                 }
             };
             result.MaximumAdmittance = GetValueFromAdmittanceType(curveData.Compliance);
-            result.Pressure = (int)curveData.EarPressure.Value;
+            result.Pressure = curveData.EarPressure;
             result.Gradient = GetUnitValueFromAdmittance(curveData.Gradient);
 
 
@@ -295,8 +294,6 @@ namespace NoahData
             curveData.ProbeFrequency = GetProbeFrequency(tympTest.MeasurementCondition.ProbeFrequency);
             curveData.SweepSpeed = GetSweepSpeed(tympTest.MeasurementCondition);
             curveData.Volume = GetCanalVolume(tympTest.CanalVolume);
-            if (curveData.Volume == null)
-                return null;
             var datapoints = GetTympDataPointArray(tympTest, curveData.Volume);
             if (datapoints == null || datapoints.Length == 0)
                 return null;
@@ -711,6 +708,8 @@ namespace NoahData
 
         private static Gradient_Type GetUnitValueFromAdmittance(double? gradient)
         {
+            if (gradient == null)
+                return null;
             return new Gradient_Type()
             {
                 GradientValue = new AdmittanceValue_Type()
@@ -734,6 +733,8 @@ namespace NoahData
 
         private static Admittance_Type GetValueFromAdmittanceType(double? compliance)
         {
+            if (compliance == null)
+                return null;
             return new Admittance_Type()
             {
                 Item = new Admittance_TypeMeasured()

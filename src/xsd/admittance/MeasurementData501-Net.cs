@@ -277,7 +277,7 @@ namespace NoahData.XSD.Admittance {
             set;
         }
 
-        public bool SghouldSerializeTympanometerLastCalibration() {
+        public bool ShouldSerializeTympanometerLastCalibration() {
             return this.TympanometerLastCalibration.HasValue;
         }
 
