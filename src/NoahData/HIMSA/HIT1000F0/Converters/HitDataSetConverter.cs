@@ -309,7 +309,7 @@ namespace NoahData
             noahXml.Add(hitTest);
             var páramount = 0;
             var dataSet = session.FirstOrDefault(n => n.TestId == TestId.EJC46BtinkSaturationResponse);
-            var hitDataSetProbe = dataSet as HitDataSet<HitProbeCurveData>;
+            var hitDataSetProbe = (dataSet as IEnumerable<IHitCurveData>)?.OfType<HitProbeCurveData>();
             if (hitDataSetProbe != null)
             {
                 foreach (var data in hitDataSetProbe)
@@ -324,7 +324,7 @@ namespace NoahData
 
             páramount = 0;
             dataSet = session.FirstOrDefault(n => n.TestId == TestId.EJC47BtinkFoUlg);
-            var hitDataSetProbe1 = dataSet as HitDataSet<HitProbeCurveData>;
+            var hitDataSetProbe1 = (dataSet as IEnumerable<IHitCurveData>)?.OfType<HitProbeCurveData>();
             if (hitDataSetProbe1 != null)
             {
                 foreach (var data in hitDataSetProbe1)
@@ -339,7 +339,7 @@ namespace NoahData
 
             páramount = 0;
             dataSet = session.FirstOrDefault(n => n.TestId == TestId.EJC49BtinkFrequencyResponse);
-            var hitDataSetProbe2 = dataSet as HitDataSet<HitProbeCurveData>;
+            var hitDataSetProbe2 = (dataSet as IEnumerable<IHitCurveData>)?.OfType<HitProbeCurveData>();
             if (hitDataSetProbe2 != null)
             {
                 foreach (var data in hitDataSetProbe2)
@@ -355,7 +355,7 @@ namespace NoahData
 
             páramount = 0;
             dataSet = session.FirstOrDefault(n => n.TestId == TestId.EJC52BtinkBatteryCurrent);
-            var hitDataSetBatteryCurrent = dataSet as HitDataSet<BatteryCurrentCurveData>;
+            var hitDataSetBatteryCurrent = (dataSet as IEnumerable<IHitCurveData>)?.OfType<BatteryCurrentCurveData>();
             if (hitDataSetBatteryCurrent != null)
             {
                 foreach (var data in hitDataSetBatteryCurrent)
@@ -370,7 +370,7 @@ namespace NoahData
 
             páramount = 0;
             dataSet = session.FirstOrDefault(n => n.TestId == TestId.EJC51BtinkHarmonicDistortion);
-            var hitDataSetHarmonicDist = dataSet as HitDataSet<HarmonicDistortionCurveData>;
+            var hitDataSetHarmonicDist = (dataSet as IEnumerable<IHitCurveData>)?.OfType<HarmonicDistortionCurveData>();
             if (hitDataSetHarmonicDist != null)
             {
                 foreach (var data in hitDataSetHarmonicDist)
@@ -385,7 +385,7 @@ namespace NoahData
 
             páramount = 0;
             dataSet = session.FirstOrDefault(n => n.TestId == TestId.EJC50BtinkEquivInputNoise);
-            var hitDataSetEquivInput = dataSet as HitDataSet<EquivInputNoiseCurveData>;
+            var hitDataSetEquivInput = (dataSet as IEnumerable<IHitCurveData>)?.OfType<EquivInputNoiseCurveData>();
             if (hitDataSetEquivInput != null)
             {
                 foreach (var data in hitDataSetEquivInput)
@@ -400,7 +400,7 @@ namespace NoahData
 
             páramount = 0;
             dataSet = session.FirstOrDefault(n => n.TestId == TestId.EJC53BtinkInputOutputCurve);
-            var hitDataSetInputOutput = dataSet as HitDataSet<InputOutputCurveData>;
+            var hitDataSetInputOutput = (dataSet as IEnumerable<IHitCurveData>)?.OfType<InputOutputCurveData>();
             if (hitDataSetInputOutput != null)
             {
                 foreach (var data in hitDataSetInputOutput)
@@ -415,7 +415,7 @@ namespace NoahData
 
             páramount = 0;
             dataSet = session.FirstOrDefault(n => n.TestId == TestId.EJC54BtinkAttackRelease);
-            var hitDataSetAttackRelease = dataSet as HitDataSet<AttackReleaseCurveData>;
+            var hitDataSetAttackRelease = (dataSet as IEnumerable<IHitCurveData>)?.OfType<AttackReleaseCurveData>();
             if (hitDataSetAttackRelease != null)
             {
                 foreach (var data in hitDataSetAttackRelease)
@@ -430,7 +430,7 @@ namespace NoahData
 
             páramount = 0;
             dataSet = session.FirstOrDefault(n => n.TestId == TestId.EJC55BtinkInductionCoil);
-            var hitDataSetInductionCoil = dataSet as HitDataSet<HitProbeCurveData>;
+            var hitDataSetInductionCoil = (dataSet as IEnumerable<IHitCurveData>)?.OfType<HitProbeCurveData>();
             if (hitDataSetInductionCoil != null)
             {
                 foreach (var data in hitDataSetInductionCoil)
@@ -553,7 +553,7 @@ namespace NoahData
             testIdElement.Add(inputOutputDataCurve.Conditions.ToXml(testId));
             for (var i = 0; i < inputOutputDataCurve.Points.Length && i < 61; i++)
             {
-                testIdElement.Add(inputOutputDataCurve.Points[i].ToXml());
+                testIdElement.Add(inputOutputDataCurve.Points[i].ToXmlIo());
             }
             return testIdElement;
         }
