@@ -233,7 +233,7 @@ namespace NoahData
 
         private static RemCurveConditions ConvertToCurveConditions(XElement noahElement)
         {
-            if (noahElement == null) return null;
+            if (noahElement == null) return new RemCurveConditions();
             return new RemCurveConditions
             {
                 SignalType = TypeConverter.ToSignalRem(noahElement.NoahRemElement("SignalType")),

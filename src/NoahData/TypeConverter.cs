@@ -341,7 +341,7 @@ namespace NoahData
                 ErrorLogger.LogWithTime("Error", e.ToString());
                 SuiteProps.ErrorMessageBox(e.Message + "\n" + element.Value);
             }
-            return default(T);
+            return defaultValue;
         }
         public static SignalType ToSignalAud(this XElement element, bool isMasking = false)
         {

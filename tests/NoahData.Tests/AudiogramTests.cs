@@ -193,7 +193,7 @@ namespace NoahData.Tests
             Console.SetError(log);
             var values = (X("12.7").Convert<int>(), X("").Convert(5.0), X("4O.5").Convert(5.0), X("12.7").Convert<int?>());
             Console.SetError(stderr);
-            Assert.Equal((12, 5.0, 0.0, (int?)null), values);
+            Assert.Equal((12, 5.0, 5.0, (int?)null), values);
             Assert.Contains("4O.5", log.ToString());
         }
     }

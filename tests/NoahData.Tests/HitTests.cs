@@ -76,6 +76,16 @@ namespace NoahData.Tests
         }
 
         [Fact]
+        public void J6_HitSessionAsRead_WritesEachTestAndReadsBackTheSamePoints()
+        {
+            var read = Samples.Load("hit.xml");
+
+            var again = DataSetConverter.LoadFromXML(Samples.Write(ModuleId.HIT, read)).ToList();
+
+            Assert.Equal(read.SelectMany(Curves).Select(Describe), again.SelectMany(Curves).Select(Describe));
+        }
+
+        [Fact]
         public void HitWriter_KeepsTheStandardsCountsOfCurvesPointsAndOutputs()
         {
             HitDataSet<T> Set<T>(TestId id, int points = 170, int curves = 3) where T : HitProbeCurveData, new()

@@ -38,9 +38,9 @@ namespace NoahData
 
             if (!m_useACforIP.HasValue)
             {
-                var registryValue = Registry.LocalMachine?.OpenSubKey("SOFTWARE\\SelviTix\\NOAH", false)?.GetValue("UseACforIP", 0);
-                if (registryValue is int value)
-                    m_useACforIP = value != 0;
+                using var key = Registry.LocalMachine?.OpenSubKey("SOFTWARE\\SelviTix\\NOAH", false);
+                var registryValue = key?.GetValue("UseACforIP", 0);
+                m_useACforIP = registryValue is int value && value != 0;
             }
 
             AudiometryDataSet audiometryDataSet = null;
@@ -623,7 +623,7 @@ namespace NoahData
                 {
                     xPoint.Add(new NoahAudXElement("NumberOfWords", point.FixedWordCount));
                 }
-                else if (curveData.Count > 0)
+                else if (point.Count > 0)
                 {
                     xPoint.Add(new NoahAudXElement("NumberOfWords", point.Count));
                 }
