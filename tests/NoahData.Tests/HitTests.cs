@@ -158,12 +158,13 @@ namespace NoahData.Tests
             HitSignalType readSignal, HitOutputType readOutput, string writtenSignal, string writtenOutput)
         {
             var read = DataSetConverter.LoadFromXML(Hit(
-                $"<FullOnGain><MeasurementConditions><SignalType>{signal}</SignalType><SignalOutput>{output}</SignalOutput></MeasurementConditions>" +
+                $"<FullOnGain><MeasurementConditions><SignalType>{signal}</SignalType><SignalOutput>{output}</SignalOutput><SignalLevel>65.5</SignalLevel></MeasurementConditions>" +
                 Point + "</FullOnGain>")).Single();
 
             var conditions = ((HitProbeCurveData)((HitDataSet<IHitCurveData>)read)[0]).Conditions;
             Assert.Equal(readSignal, conditions.SignalType);
             Assert.Equal(readOutput, conditions.OutputType);
+            Assert.Equal(65.5, conditions.Level);
 
             var written = Samples.Write(ModuleId.HIT, new[] { Typed(read) }).Descendants(Ns + "MeasurementConditions").Single();
             Assert.Equal(writtenSignal, written.Element(Ns + "SignalType").Value);

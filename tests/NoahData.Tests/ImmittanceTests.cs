@@ -179,6 +179,17 @@ namespace NoahData.Tests
         }
 
         [Fact]
+        public void Admittance501_ReflexTestWithoutFrequency_IsRead()
+        {
+            var root = XElement.Load(Samples.PathOf(Adm501));
+            root.Descendants(Ns501 + "AdmittanceMeasurementCondition").Elements(Ns501 + "Frequency").Remove();
+
+            var line = Assert.Single(DataSetConverter.LoadFromXML(root).OfType<ReflexDataSet>().Single());
+
+            Assert.Equal(0, line.Frequency);
+        }
+
+        [Fact]
         public void Admittance501Notes_WithoutCalibrationDate_LeaveTheDateOut()
         {
             var text = new StringWriter();

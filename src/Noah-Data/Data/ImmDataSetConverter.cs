@@ -271,7 +271,7 @@ namespace NoahData
             if (reflexTest?.AdmittanceMeasurementCondition?.TestType != ReflexTestType_Type.Reflex &&
                 reflexTest?.AdmittanceMeasurementCondition?.TestType != ReflexTestType_Type.Undefined)
                 return null; // We don't handle those
-            dataLine.Frequency = reflexTest.AdmittanceMeasurementCondition.Frequency.Value;
+            dataLine.Frequency = reflexTest.AdmittanceMeasurementCondition.Frequency ?? 0;
             dataLine.SignalType = XSD.Admittance.TypeConverter.ToImpSignalType(reflexTest.AdmittanceMeasurementCondition.SignalType);
             dataLine.OutputType = XSD.Admittance.TypeConverter.ToImpOutputType(reflexTest.AdmittanceMeasurementCondition.SignalOutput);
             dataLine.Pessure = reflexTest.AdmittanceMeasurementCondition.Pressure ?? 0;

@@ -296,7 +296,7 @@ namespace NoahData
             {
                 SignalType = System.Enum.TryParse(noahElement.NoahHitElement("SignalType")?.Value, out HitSignalType signalType) ? signalType : HitSignalType.Undefined,
                 OutputType = noahElement.NoahHitElement("SignalOutput").ToOutputHit(),
-                Level = noahElement.NoahHitElement("SignalLevel").Convert(0),
+                Level = noahElement.NoahHitElement("SignalLevel").Convert(0.0),
                 Frequency = noahElement.NoahHitElement("SignalFrequency").Convert(0)
             };
         }
