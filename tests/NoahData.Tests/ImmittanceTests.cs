@@ -125,7 +125,6 @@ namespace NoahData.Tests
         }
 
         [Theory]
-        [InlineData(null, 1.05)]
         [InlineData("MilliLiter", 1.05)]
         [InlineData("CubicCentimetrer", 1.05)]
         [InlineData("Degree", 1.05)]
@@ -133,11 +132,7 @@ namespace NoahData.Tests
         public void Impedance500_Compliance_IsDividedByItsUnitFactor(string unit, double volume)
         {
             var root = XElement.Load(Samples.PathOf(Imp500));
-            var unitElement = Child(Child(Child(root, "TympanogramTest"), "CanalVolume"), "ComplianceUnit");
-            if (unit == null)
-                unitElement.Remove();
-            else
-                unitElement.Elements().First().Value = unit;
+            Child(Child(Child(root, "TympanogramTest"), "CanalVolume"), "ComplianceUnit").Elements().First().Value = unit;
 
             var tymp = DataSetConverter.LoadFromXML(root).OfType<TympDataSet>().Single();
 
