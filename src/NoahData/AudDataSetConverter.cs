@@ -146,7 +146,7 @@ namespace NoahData
             curveData.ThresholdType = TypeConverter.ToThresholdType(xElement);
 
             IEnumerable<XElement> points;
-            bool _fixedScore = true;
+            bool fixedScore = true;
             switch (curveData.ThresholdType)
             {
                 case ThresholdType.SpeechIntelligibility:
@@ -154,11 +154,11 @@ namespace NoahData
                     break;
                 case ThresholdType.UncomfortableLevel:
                     points = xElement.NoahAudElements("SpeechUncomfortablePoint");
-                    _fixedScore = false;
+                    fixedScore = false;
                     break;
                 case ThresholdType.MostComfortableLevel:
                     points = xElement.NoahAudElements("SpeechMostComfortablePoint");
-                    _fixedScore = false;
+                    fixedScore = false;
                     break;
                 default:
                     points = xElement.NoahAudElements("SpeechDiscriminationPoints");
@@ -169,10 +169,10 @@ namespace NoahData
             {
                 var wordRecognitionDataPoint = new SpeechDataPoint
                 {
-                    FixedScore = _fixedScore ? (int)TypeConverter.Convert(point.NoahAudElement("ScorePercent"), 0.0) : (double?)null,
+                    FixedScore = fixedScore ? (int)TypeConverter.Convert(point.NoahAudElement("ScorePercent"), 0.0) : (double?)null,
                     Level = (int)TypeConverter.Convert(point.NoahAudElement("StimulusLevel"), 0.0),
                     MaskingLevel = TypeConverter.Convert<double?>(point.NoahAudElement("MaskingLevel")).ToInt(),
-                    FixedWordCount = _fixedScore ? TypeConverter.Convert<double?>(point.NoahAudElement("NumberOfWords")).ToInt() : (int?)null,
+                    FixedWordCount = fixedScore ? TypeConverter.Convert<double?>(point.NoahAudElement("NumberOfWords")).ToInt() : (int?)null,
                     Status = TypeConverter.ToStatusAud(point.NoahAudElement("SpeechPointStatus"))
                 };
 
@@ -517,9 +517,9 @@ namespace NoahData
             {
                 xMcs.Add(new NoahAudXElement("StimulusAuxiliary", curveData.WordListType.ToXml()));
             }
-            String word_list_name = MakeWordListName(curveData);
-            if (word_list_name!=null)
-                xMcs.Add(new NoahAudXElement("WordListName", word_list_name));
+            String wordListName = MakeWordListName(curveData);
+            if (wordListName!=null)
+                xMcs.Add(new NoahAudXElement("WordListName", wordListName));
 
             xCurve.Add(xMcs);
 
@@ -594,9 +594,9 @@ namespace NoahData
                 xMcs.Add(new NoahAudXElement("StimulusAuxiliary", curveData.WordListType.ToXml()));
             }
 
-            String word_list_name = MakeWordListName(curveData);
-            if (word_list_name != null)
-                xMcs.Add(new NoahAudXElement("WordListName", word_list_name));
+            String wordListName = MakeWordListName(curveData);
+            if (wordListName != null)
+                xMcs.Add(new NoahAudXElement("WordListName", wordListName));
 
             xMcs.Add(new NoahAudXElement("SpeechThresholdType", curveData.ThresholdType.IsSDT() ? "SDT" : "SRT"));
 

@@ -80,7 +80,7 @@ namespace NoahData
                             }
                         case "BatteryMeasurement":
                             {
-                                var data = ConvertToBatteryCurrnetDataCurve(xNode);
+                                var data = ConvertToBatteryCurrentDataCurve(xNode);
                                 if (data.Points.Length == 0)
                                 {
                                     continue;
@@ -257,7 +257,7 @@ namespace NoahData
             return data;
         }
 
-        private static BatteryCurrentCurveData ConvertToBatteryCurrnetDataCurve(XElement xNode)
+        private static BatteryCurrentCurveData ConvertToBatteryCurrentDataCurve(XElement xNode)
         {
             var data = new BatteryCurrentCurveData
             {
@@ -307,45 +307,45 @@ namespace NoahData
             noahXml.SetAttributeValue("Version", ModuleId.Hit.ToNoahFormat());
             var hitTest = new NoahHitXElement("HearingInstrumentTest");
             noahXml.Add(hitTest);
-            var páramount = 0;
+            var count = 0;
             var dataSet = session.FirstOrDefault(n => n.TestId == TestId.EJC46BtinkSaturationResponse);
-            var hitDataSetProbe = (dataSet as IEnumerable<IHitCurveData>)?.OfType<HitProbeCurveData>();
-            if (hitDataSetProbe != null)
+            var hitDataSetSaturation = (dataSet as IEnumerable<IHitCurveData>)?.OfType<HitProbeCurveData>();
+            if (hitDataSetSaturation != null)
             {
-                foreach (var data in hitDataSetProbe)
+                foreach (var data in hitDataSetSaturation)
                 {
                     hitTest.Add(GenerateXml(data, dataSet.TestId));
-                    if (++páramount >= 2)
+                    if (++count >= 2)
                     {
                         break;
                     }
                 }
             }
 
-            páramount = 0;
+            count = 0;
             dataSet = session.FirstOrDefault(n => n.TestId == TestId.EJC47BtinkFoUlg);
-            var hitDataSetProbe1 = (dataSet as IEnumerable<IHitCurveData>)?.OfType<HitProbeCurveData>();
-            if (hitDataSetProbe1 != null)
+            var hitDataSetFullOnGain = (dataSet as IEnumerable<IHitCurveData>)?.OfType<HitProbeCurveData>();
+            if (hitDataSetFullOnGain != null)
             {
-                foreach (var data in hitDataSetProbe1)
+                foreach (var data in hitDataSetFullOnGain)
                 {
                     hitTest.Add(GenerateXml(data, dataSet.TestId));
-                    if (++páramount >= 2)
+                    if (++count >= 2)
                     {
                         break;
                     }
                 }
             }
 
-            páramount = 0;
+            count = 0;
             dataSet = session.FirstOrDefault(n => n.TestId == TestId.EJC49BtinkFrequencyResponse);
-            var hitDataSetProbe2 = (dataSet as IEnumerable<IHitCurveData>)?.OfType<HitProbeCurveData>();
-            if (hitDataSetProbe2 != null)
+            var hitDataSetFrequencyResponse = (dataSet as IEnumerable<IHitCurveData>)?.OfType<HitProbeCurveData>();
+            if (hitDataSetFrequencyResponse != null)
             {
-                foreach (var data in hitDataSetProbe2)
+                foreach (var data in hitDataSetFrequencyResponse)
                 {
                     hitTest.Add(GenerateXml(data, dataSet.TestId));
-                    if (++páramount >= 2)
+                    if (++count >= 2)
                     {
                         break;
                     }
@@ -353,7 +353,7 @@ namespace NoahData
             }
 
 
-            páramount = 0;
+            count = 0;
             dataSet = session.FirstOrDefault(n => n.TestId == TestId.EJC52BtinkBatteryCurrent);
             var hitDataSetBatteryCurrent = (dataSet as IEnumerable<IHitCurveData>)?.OfType<BatteryCurrentCurveData>();
             if (hitDataSetBatteryCurrent != null)
@@ -361,14 +361,14 @@ namespace NoahData
                 foreach (var data in hitDataSetBatteryCurrent)
                 {
                     hitTest.Add(GenerateXml(data, dataSet.TestId));
-                    if (++páramount >= 2)
+                    if (++count >= 2)
                     {
                         break;
                     }
                 }
             }
 
-            páramount = 0;
+            count = 0;
             dataSet = session.FirstOrDefault(n => n.TestId == TestId.EJC51BtinkHarmonicDistortion);
             var hitDataSetHarmonicDist = (dataSet as IEnumerable<IHitCurveData>)?.OfType<HarmonicDistortionCurveData>();
             if (hitDataSetHarmonicDist != null)
@@ -376,14 +376,14 @@ namespace NoahData
                 foreach (var data in hitDataSetHarmonicDist)
                 {
                     hitTest.Add(GenerateXml(data, dataSet.TestId));
-                    if (++páramount >= 2)
+                    if (++count >= 2)
                     {
                         break;
                     }
                 }
             }
 
-            páramount = 0;
+            count = 0;
             dataSet = session.FirstOrDefault(n => n.TestId == TestId.EJC50BtinkEquivInputNoise);
             var hitDataSetEquivInput = (dataSet as IEnumerable<IHitCurveData>)?.OfType<EquivInputNoiseCurveData>();
             if (hitDataSetEquivInput != null)
@@ -391,14 +391,14 @@ namespace NoahData
                 foreach (var data in hitDataSetEquivInput)
                 {
                     hitTest.Add(GenerateXml(data, dataSet.TestId));
-                    if (++páramount >= 2)
+                    if (++count >= 2)
                     {
                         break;
                     }
                 }
             }
 
-            páramount = 0;
+            count = 0;
             dataSet = session.FirstOrDefault(n => n.TestId == TestId.EJC53BtinkInputOutputCurve);
             var hitDataSetInputOutput = (dataSet as IEnumerable<IHitCurveData>)?.OfType<InputOutputCurveData>();
             if (hitDataSetInputOutput != null)
@@ -406,14 +406,14 @@ namespace NoahData
                 foreach (var data in hitDataSetInputOutput)
                 {
                     hitTest.Add(GenerateXml(data, dataSet.TestId));
-                    if (++páramount >= 2)
+                    if (++count >= 2)
                     {
                         break;
                     }
                 }
             }
 
-            páramount = 0;
+            count = 0;
             dataSet = session.FirstOrDefault(n => n.TestId == TestId.EJC54BtinkAttackRelease);
             var hitDataSetAttackRelease = (dataSet as IEnumerable<IHitCurveData>)?.OfType<AttackReleaseCurveData>();
             if (hitDataSetAttackRelease != null)
@@ -421,14 +421,14 @@ namespace NoahData
                 foreach (var data in hitDataSetAttackRelease)
                 {
                     hitTest.Add(GenerateXml(data, dataSet.TestId));
-                    if (++páramount >= 4)
+                    if (++count >= 4)
                     {
                         break;
                     }
                 }
             }
 
-            páramount = 0;
+            count = 0;
             dataSet = session.FirstOrDefault(n => n.TestId == TestId.EJC55BtinkInductionCoil);
             var hitDataSetInductionCoil = (dataSet as IEnumerable<IHitCurveData>)?.OfType<HitProbeCurveData>();
             if (hitDataSetInductionCoil != null)
@@ -436,7 +436,7 @@ namespace NoahData
                 foreach (var data in hitDataSetInductionCoil)
                 {
                     hitTest.Add(GenerateXml(data, dataSet.TestId));
-                    if (++páramount >= 2)
+                    if (++count >= 2)
                     {
                         break;
                     }

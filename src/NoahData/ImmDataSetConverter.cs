@@ -184,8 +184,8 @@ namespace NoahData
                 line.AddRange(reflexDataLine);
                 var sortedList = line.OrderBy(d => d.Level).ToList();
                 line.Clear();
-                foreach (var ply in sortedList)
-                    line.Add(ply);
+                foreach (var curve in sortedList)
+                    line.Add(curve);
             }
             else
             {
@@ -256,9 +256,9 @@ namespace NoahData
                     Item = (curveData.ProbeFrequency != 0 ? curveData.ProbeFrequency : 226)
                 }
             };
-            result.MaximumAdmittance = GetValueFromAdmittanceType(curveData.Compliance);
+            result.MaximumAdmittance = GenerateMaximumAdmittance(curveData.Compliance);
             result.Pressure = curveData.EarPressure;
-            result.Gradient = GetUnitValueFromAdmittance(curveData.Gradient);
+            result.Gradient = GenerateGradient(curveData.Gradient);
 
 
             result.Result = FromTympResultType(curveData.TympResultType);
@@ -706,7 +706,7 @@ namespace NoahData
             }
         }
 
-        private static Gradient_Type GetUnitValueFromAdmittance(double? gradient)
+        private static Gradient_Type GenerateGradient(double? gradient)
         {
             if (gradient == null)
                 return null;
@@ -731,7 +731,7 @@ namespace NoahData
             };
         }
 
-        private static Admittance_Type GetValueFromAdmittanceType(double? compliance)
+        private static Admittance_Type GenerateMaximumAdmittance(double? compliance)
         {
             if (compliance == null)
                 return null;

@@ -12,7 +12,7 @@ namespace NoahData
 {
     internal class ImpDataSetConverter
     {
-        #region Noah -> REM
+        #region Noah -> Impedance
         public static XElement GenerateXml(ISession session)
         {
             var xImp = new NoahImpXElement("AcousticImpedanceCompleteMeasurement");
@@ -234,7 +234,7 @@ namespace NoahData
         }
         #endregion
 
-        #region REM -> Noah
+        #region Impedance -> Noah
 
         public static IEnumerable<IDataSet> GetDataSet(XElement element)
         {

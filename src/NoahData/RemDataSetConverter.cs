@@ -386,22 +386,22 @@ namespace NoahData
             if (oeData.ReurPoints == null || oeData.ReorPoints == null) return null;
             if (oeData.ReurPoints.Length != oeData.ReorPoints.Length) return null;
 
-            var xEann = new NoahRemXElement(TestId.Reoe.ToElmentName());
+            var xEntry = new NoahRemXElement(TestId.Reoe.ToElmentName());
             int octave = Math.Min(24, Math.Min(OctaveRecalculations.BandsPerOctave(oeData.ReurPoints),
                 OctaveRecalculations.BandsPerOctave(oeData.ReorPoints)));
             var recalcReurPoints = ComplyWithBandsPerOctave(oeData.ReurPoints, octave);
             var recalcReorPoints = ComplyWithBandsPerOctave(oeData.ReorPoints, octave);
-            xEann.Add(oeData.Conditions.ToXml(TestId.Reoe, OctaveRecalculations.BandsPerOctave(recalcReurPoints)));
+            xEntry.Add(oeData.Conditions.ToXml(TestId.Reoe, OctaveRecalculations.BandsPerOctave(recalcReurPoints)));
             for (int i = 0; i < recalcReurPoints.Length; i++)
             {
-                xEann.Add(recalcReurPoints[i].PointToXml("REUR"));
+                xEntry.Add(recalcReurPoints[i].PointToXml("REUR"));
             }
             for (int i = 0; i < recalcReorPoints.Length; i++)
             {
-                xEann.Add(recalcReorPoints[i].PointToXml("REOR"));
+                xEntry.Add(recalcReorPoints[i].PointToXml("REOR"));
             }
 
-            return xEann;
+            return xEntry;
         }
 
         private static NoahRemXElement GenerateRecdXml(RecdCurveData recdData)
@@ -410,14 +410,14 @@ namespace NoahData
             var points = recdData.CalcRecdPoints();
             if (points == null) return null;
 
-            var xEann = new NoahRemXElement(TestId.Recd.ToElmentName());
-            xEann.Add(recdData.Conditions.ToXml(TestId.Recd, OctaveRecalculations.BandsPerOctave(points)));
+            var xEntry = new NoahRemXElement(TestId.Recd.ToElmentName());
+            xEntry.Add(recdData.Conditions.ToXml(TestId.Recd, OctaveRecalculations.BandsPerOctave(points)));
             for (int i = 0; i < points.Length; i++)
             {
-                xEann.Add(points[i].PointToXml("RECD"));
+                xEntry.Add(points[i].PointToXml("RECD"));
             }
 
-            return xEann;
+            return xEntry;
         }
 
         private static ProbePoint[] ComplyWithBandsPerOctave(ProbePoint[] points, int? bandsPerOctave = null)

@@ -708,10 +708,10 @@ namespace NoahData
         }
         public static string DoubleToString(double v, int fractionDigits = 1)
         {
-            string CultureSensitiveFormat = fractionDigits == 0 ? "0" : "0." + new string('0', fractionDigits);
+            string format = fractionDigits == 0 ? "0" : "0." + new string('0', fractionDigits);
 
             v = Math.Round(v, fractionDigits, MidpointRounding.AwayFromZero);
-            return v.ToString(CultureSensitiveFormat,
+            return v.ToString(format,
                 CultureInfo.InvariantCulture);
         }
         private static readonly Dictionary<FittingPrescriptionType, string> FittingRules = new Dictionary<FittingPrescriptionType, string>
