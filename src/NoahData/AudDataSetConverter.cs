@@ -743,8 +743,8 @@ namespace NoahData
 
                     xSubMasking.Add(new NoahAudXElement("AdditionalStimulusLevel", point.Level.ToFractionString()));
                     xSubMasking.Add(new NoahAudXElement("AdditionalMaskingLevel", point.MaskingLevel.ToFractionString()));
-                    xSubMasking.Add(new NoahAudXElement(new NoahAudXElement("AdditionalMaskingPointStatus",
-                        point.Status.ToXml())));
+                    xSubMasking.Add(new NoahAudXElement("AdditionalMaskingPointStatus",
+                        point.Status.ToXml()));
 
                     xPoint.Add(new NoahAudXElement("StimulusFrequency", point.Frequency));
                     xPoint.Add(new NoahAudXElement("StimulusLevel", point.UnmaskedLevel.ToFractionString()));

@@ -91,24 +91,13 @@ namespace NoahData
 
 		public static Stream ConvertToXML(ISession session, out XElement xElement, short? format)
 		{
-			MemoryStream memoryStream = null;
 			xElement = ConvertToXElement(session, format);
 			if (xElement == null) return null;
-			if (memoryStream is null)
+			try
 			{
-				try
-				{
-					memoryStream = SaveStream(xElement);
-					if (memoryStream is null)
-					{
-						return null;
-					}
-				}
-				catch (Exception e) { ErrorLogger.Log("Noah", e.ToString(), xElement?.ToString()); return null; }
-
+				return SaveStream(xElement);
 			}
-
-			return memoryStream;
+			catch (Exception e) { ErrorLogger.Log("Noah", e.ToString(), xElement?.ToString()); return null; }
 		}
 
 		public static Stream ConvertToXML(ISession session, short? format)

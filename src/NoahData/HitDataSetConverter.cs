@@ -27,8 +27,7 @@ namespace NoahData
             {
                 if (node is XElement xNode)
                 {
-                    var name = xNode.Name.LocalName;
-                    switch (name)
+                    switch (xNode.Name.LocalName)
                     {
                         case "SaturationResponse":
                             {
@@ -218,7 +217,7 @@ namespace NoahData
             x1 = 0.0;
             foreach (var v in dataNode.NoahHitElement("Curve").NoahHitElements("Output"))
             {
-                var point = new AttackReleasePoint(x1, v.Convert((0.0)));
+                var point = new AttackReleasePoint(x1, v.Convert(0.0));
                 data.ReleasePoints.Add(point);
                 x1 += res;
             }
@@ -253,7 +252,7 @@ namespace NoahData
                 points.Add(point);
             }
             data.Points = points.ToArray();
-            data.EquivNoise = xNode.NoahHitElement("EquivalentRootMeanSquare").Convert((0.0));
+            data.EquivNoise = xNode.NoahHitElement("EquivalentRootMeanSquare").Convert(0.0);
             return data;
         }
 

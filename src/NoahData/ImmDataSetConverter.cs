@@ -326,14 +326,12 @@ namespace NoahData
                 case "AdmittanceValueCalculated_Type":
                     double? rValue = (double?)(admittanceValue.Item as AdmittanceValueCalculated_Type)?.Y;
                     double? vxValue = 0d;
-                    var twoValCalc = CalcComplianceValue(rValue, vxValue, (admittanceUnit?.Item as AdmittanceUnitCalculated_Type).YUnit);
-                    return twoValCalc;
+                    return CalcComplianceValue(rValue, vxValue, (admittanceUnit?.Item as AdmittanceUnitCalculated_Type).YUnit);
                 case "AdmittanceValueMeasured_Type":
                     rValue = (double?)(admittanceValue.Item as AdmittanceValueMeasured_Type)?.G;
                     vxValue = (double?)(admittanceValue.Item as AdmittanceValueMeasured_Type)?.B;
                     var unit = (admittanceUnit?.Item as AdmittanceUnitMeasured_Type).GUnit;
-                    var twoValMeas = CalcComplianceValue(rValue, vxValue, unit);
-                    return twoValMeas;
+                    return CalcComplianceValue(rValue, vxValue, unit);
             }
 
             return null;
@@ -448,10 +446,7 @@ namespace NoahData
             List<ReflexDataPoint> dataPoints = new List<ReflexDataPoint>();
             if (reflexTest?.ReflexCurve?.Item is ReflexCurve_TypeDeltaY deltaY)
             {
-                decimal B0 = deltaY.B0;
-                decimal G0 = deltaY.G0;
-                var deltaYPoint = deltaY.DeltaYPoints;
-                dataPoints = GetReflexCurveDataPointsFromNDY(GetNumericDeltaY(B0, G0, deltaYPoint));
+                dataPoints = GetReflexCurveDataPointsFromNDY(GetNumericDeltaY(deltaY.B0, deltaY.G0, deltaY.DeltaYPoints));
             }
             else if (reflexTest?.ReflexCurve?.Item is ReflexCurve_TypeNumericDelta numericDelta)
             {
@@ -546,8 +541,7 @@ namespace NoahData
             var admittanceCurve = new AdmittanceCurve_TypeMeasured();
             admittanceCurve.MeasuredAdmittanceUnit.BUnit = Unit_Type.MilliMho;
             admittanceCurve.MeasuredAdmittanceUnit.GUnit = Unit_Type.MilliMho;
-            var admittancePoints = GenerateTympDataPoints(curveData);
-            admittanceCurve.MeasuredAdmittancePoints = admittancePoints.ToArray();
+            admittanceCurve.MeasuredAdmittancePoints = GenerateTympDataPoints(curveData).ToArray();
             result.Item = admittanceCurve;
             return result;
         }
@@ -566,7 +560,7 @@ namespace NoahData
             foreach (var dataPoint in curveData)
             {
                 var dataP = new AdmittanceValuePointMeasured_Type();
-                dataP.Pressure = (int)dataPoint.Pressure;
+                dataP.Pressure = dataPoint.Pressure;
                 dataP.G = (decimal)dataPoint.Impedance;
                 dataP.B = 0;
                 result.Add(dataP);
@@ -580,15 +574,11 @@ namespace NoahData
             List<TympDataPoint> dataPoints = null;
             if (admittanceCurve?.Item is AdmittanceCurve_TypeCalculated calculated)
             {
-                AdmittanceValuePointCalculated_Type[] admittancePoints = calculated.CalculatedAdmittancePoints;
-                AdmittanceUnitCalculated_Type admittanceUnit = calculated.CalculatedAdmittanceUnit;
-                dataPoints = BuildTympDataPointsFromCalculated(admittancePoints, admittanceUnit, canalVolume);
+                dataPoints = BuildTympDataPointsFromCalculated(calculated.CalculatedAdmittancePoints, calculated.CalculatedAdmittanceUnit, canalVolume);
             }
             else if (admittanceCurve?.Item is AdmittanceCurve_TypeMeasured measured)
             {
-                AdmittanceValuePointMeasured_Type[] admittancePoints = measured.MeasuredAdmittancePoints;
-                AdmittanceUnitMeasured_Type admittanceUnit = measured.MeasuredAdmittanceUnit;
-                dataPoints = BuildTympDataPointsFromMeasured(admittancePoints, admittanceUnit, canalVolume);
+                dataPoints = BuildTympDataPointsFromMeasured(measured.MeasuredAdmittancePoints, measured.MeasuredAdmittanceUnit, canalVolume);
             }
 
             return dataPoints;
@@ -616,21 +606,12 @@ namespace NoahData
         {
             if (admittance.Item is Admittance_TypeCalculated calculated)
             {
-                var compliance = (decimal?)calculated.AdmittanceValueCalculated?.Y;
-                double? a = compliance == null ? null : (double?)compliance;
-                return CalcComplianceValue(a, null, calculated.CalculatedAdmittanceUnit.YUnit);
+                return CalcComplianceValue((double?)calculated.AdmittanceValueCalculated?.Y, null, calculated.CalculatedAdmittanceUnit.YUnit);
             }
 
             if (admittance.Item is Admittance_TypeMeasured measured)
             {
-                decimal? gValue = measured.AdmittancePointMeasured?.G;
-                double? rrValue = gValue == null ? null : (double?)gValue;
-                decimal? bValue = measured.AdmittancePointMeasured?.B;
-                double? vxValue = bValue == null ? null : (double?)bValue;
-                Unit_Type unit = measured.AdmittanceUnitMeasured.GUnit;
-
-                double? twoValMeas = CalcComplianceValue(rrValue, vxValue, unit);
-                return twoValMeas;
+                return CalcComplianceValue((double?)measured.AdmittancePointMeasured?.G, (double?)measured.AdmittancePointMeasured?.B, measured.AdmittanceUnitMeasured.GUnit);
             }
 
             return null;

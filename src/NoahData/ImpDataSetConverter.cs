@@ -411,9 +411,7 @@ namespace NoahData
                 return null;
             }
 
-            var compliance = imgComp != null ? Math.Sqrt(Math.Pow((double)realComp / unitFactor, 2) + Math.Pow((double)imgComp / unitFactor, 2)) : (double)realComp / unitFactor;
-
-            return compliance;
+            return imgComp != null ? Math.Sqrt(Math.Pow((double)realComp / unitFactor, 2) + Math.Pow((double)imgComp / unitFactor, 2)) : (double)realComp / unitFactor;
         }
 
         private static double? ConvertToCanalVolume(XElement xElement, int probeFrequency = 226)
@@ -426,10 +424,7 @@ namespace NoahData
             }
 
             var xUnit = xCanalVolume.NoahImpElement("ComplianceUnit")?.NoahImpElement("ArgumentUnit1");
-            var compliance = ConvertCompliance(xCompliance, xUnit);
-            {
-                return compliance;
-            }
+            return ConvertCompliance(xCompliance, xUnit);
         }
 
         private static TympCurveData ConvertToTympCurve(XElement xElement, TympDataSet tympDataSet)
@@ -493,9 +488,8 @@ namespace NoahData
                 return null;
             }
 
-            double? maxImp = null;
             var xMaxValue = xElement.NoahImpElement("MaximumCompliance");
-            maxImp = ConvertCompliance(xMaxValue?.NoahImpElement("ComplianceValue"), xMaxValue?.NoahImpElement("ComplianceUnit"));
+            double? maxImp = ConvertCompliance(xMaxValue?.NoahImpElement("ComplianceValue"), xMaxValue?.NoahImpElement("ComplianceUnit"));
             if (maxImp != null)
             {
                 tympCurveData.Compliance = (double)maxImp;

@@ -11,7 +11,7 @@ namespace NoahData
 
 		internal static XNamespace SetFormat(short? format)
 		{
-			if ((int?)format == 500)
+			if (format == 500)
 				m_ns = s_ns;
 			else
 				m_ns = $"{s_ns}/{format ?? 502}";

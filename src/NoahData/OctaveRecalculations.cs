@@ -21,8 +21,7 @@ namespace NoahData
             double log2(double val) => Math.Log(val) / Math.Log(2);
 
             double octaves = log2(points.Last().Frequency / (double)points.First().Frequency);
-            int bands = (int)(3 * Math.Pow(2, Math.Ceiling(log2(points.Length / octaves / 3))));
-            return bands;
+            return (int)(3 * Math.Pow(2, Math.Ceiling(log2(points.Length / octaves / 3))));
         }
 
         public static int BandsPerOctave(RemCurveData curve)
@@ -124,7 +123,7 @@ namespace NoahData
                 if (count != 0)
                 {
                     if (normalize)
-                        input_sum /= (double)count;
+                        input_sum /= count;
                     input_sum = Pow2db(input_sum);
 
                     double output_sum = 0;
@@ -151,7 +150,7 @@ namespace NoahData
                     if (count != 0)
                     {
                         if (normalize)
-                            output_sum /= (double)count;
+                            output_sum /= count;
                         output_sum = Pow2db(output_sum);
 
                         result.Add(new ProbePoint(bin.Center, input_sum, output_sum));

@@ -117,8 +117,7 @@ namespace NoahData
         }
         public static string ToXml(this SignalType signal)
         {
-            var rawsignal = signal;
-            switch (rawsignal)
+            switch (signal)
             {
                 case SignalType.Unknown: return s_Unknown;
                 case SignalType.None: return "NoSignalApplied";
@@ -270,8 +269,7 @@ namespace NoahData
         }
         public static string ToXmlRem(this SignalType signal)
         {
-            var rawsignal = signal;
-            switch (rawsignal)
+            switch (signal)
             {
                 case SignalType.Unknown: return s_Undefined;
                 case SignalType.Tone:
