@@ -34,10 +34,10 @@ namespace NoahData.Tests
         }
 
         [Fact]
-        public void J1_ReadAudiogram_GivesTheFilesCurves() => AssertSample(Samples.Load("audiogram.xml"));
+        public void ReadAudiogram_GivesTheFilesCurves() => AssertSample(Samples.Load("audiogram.xml"));
 
         [Fact]
-        public void J2_WriteAudiogram_ReadsBackAndFollowsFormat()
+        public void WriteAudiogram_ReadsBackAndFollowsFormat()
         {
             var session = Samples.SessionOf(ModuleId.AEX, Samples.Load("audiogram.xml"));
             (session.DeviceName, session.DeviceSerial, session.CalibrationDate) = ("AC40", "SN 20931", new DateTime(2024, 3, 15));

@@ -12,7 +12,7 @@ namespace NoahData.Tests
     public class DataSetConverterTests
     {
         [Fact]
-        public void J11_ChoosesPreferredDefaultAndCompatibleFormats()
+        public void ChoosesPreferredDefaultAndCompatibleFormats()
         {
             try
             {

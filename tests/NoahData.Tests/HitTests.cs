@@ -31,7 +31,7 @@ namespace NoahData.Tests
         };
 
         [Fact]
-        public void J5_HitSample_ReadsOneSetPerTestWithTheFileValues()
+        public void HitSample_ReadsOneSetPerTestWithTheFileValues()
         {
             var sets = Samples.Load("hit.xml");
 
@@ -51,7 +51,7 @@ namespace NoahData.Tests
         }
 
         [Fact]
-        public void J6_TypedHitSession_WritesEachTestAndReadsBackTheSamePoints()
+        public void TypedHitSession_WritesEachTestAndReadsBackTheSamePoints()
         {
             var read = Samples.Load("hit.xml");
             var typed = read.Select(Typed).ToList();
@@ -76,7 +76,7 @@ namespace NoahData.Tests
         }
 
         [Fact]
-        public void J6_HitSessionAsRead_WritesEachTestAndReadsBackTheSamePoints()
+        public void HitSessionAsRead_WritesEachTestAndReadsBackTheSamePoints()
         {
             var read = Samples.Load("hit.xml");
 

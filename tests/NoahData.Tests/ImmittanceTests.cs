@@ -22,7 +22,7 @@ namespace NoahData.Tests
         private static readonly XNamespace Ns501 = "http://www.himsa.com/Measurement/Admittance/501";
 
         [Fact]
-        public void J7_Impedance500_ReadsTympanogramsAndReflexes()
+        public void Impedance500_ReadsTympanogramsAndReflexes()
         {
             var data = Samples.Load(Imp500);
 
@@ -45,7 +45,7 @@ namespace NoahData.Tests
         }
 
         [Fact]
-        public void J8_Impedance500_WrittenAs500_ReadsAgainIntoTheSameData()
+        public void Impedance500_WrittenAs500_ReadsAgainIntoTheSameData()
         {
             var data = Samples.Load(Imp500);
 
@@ -58,7 +58,7 @@ namespace NoahData.Tests
         }
 
         [Fact]
-        public void J9_Admittance501_ReadsTympanogramsAndReflexes()
+        public void Admittance501_ReadsTympanogramsAndReflexes()
         {
             var data = Samples.Load(Adm501);
 
@@ -77,7 +77,7 @@ namespace NoahData.Tests
         }
 
         [Fact]
-        public void J10_Session_WrittenAs501_ReadsAgainIntoTheSameData()
+        public void Session_WrittenAs501_ReadsAgainIntoTheSameData()
         {
             var preferred = DataSetConverter.PreferredDataFormats;
             DataSetConverter.PreferredDataFormats = null;

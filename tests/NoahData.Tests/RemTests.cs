@@ -21,7 +21,7 @@ namespace NoahData.Tests
         private const string FineAt24 = "1000 1029 1059 1091 1122 1155 1189";
 
         [Fact]
-        public void J3_ReadingTheSample_GivesTheFilesSetsConditionsAndPoints()
+        public void ReadingTheSample_GivesTheFilesSetsConditionsAndPoints()
         {
             var dataSets = Samples.Load("rem.xml");
 
@@ -41,7 +41,7 @@ namespace NoahData.Tests
         }
 
         [Fact]
-        public void J4_WritingTheSample_GivesTheElementsAndReadsAgainIntoTheSameData()
+        public void WritingTheSample_GivesTheElementsAndReadsAgainIntoTheSameData()
         {
             var original = Samples.Load("rem.xml");
             int vendor = SuiteProps.Configuration.NoahVendorId;
@@ -74,7 +74,7 @@ namespace NoahData.Tests
         }
 
         [Fact]
-        public void J4_WritesAtMostTheStandardsCountsNewestFirst()
+        public void WritesAtMostTheStandardsCountsNewestFirst()
         {
             var start = new DateTime(2024, 5, 6, 10, 0, 0);
             var conditions = new RemCurveConditions { SignalType = SignalType.PinkNoise, OutputType = RemOutputType.FreeField, SignalLevel = 65 };
@@ -106,7 +106,7 @@ namespace NoahData.Tests
         }
 
         [Fact]
-        public void J4_FineOcclusion_ComesOutWithReurAndReorOnOneGridOf24_UnequalPairsLeftOut()
+        public void FineOcclusion_ComesOutWithReurAndReorOnOneGridOf24_UnequalPairsLeftOut()
         {
             ProbePoint[] Points(double output) => new[] { 1000, 1022, 1044, 1067, 1091, 1114, 1139, 1164, 1189 }.Select(f => new ProbePoint(f, 60, output)).ToArray();
             var conditions = new RemCurveConditions { SignalType = SignalType.Tone, OutputType = RemOutputType.FreeField, SignalLevel = 60 };

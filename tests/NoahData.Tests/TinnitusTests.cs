@@ -9,7 +9,7 @@ namespace NoahData.Tests
     public class TinnitusTests
     {
         [Fact]
-        public void J12_TinnitusDocument_RoundTripsThroughXmlSerializer()
+        public void TinnitusDocument_RoundTripsThroughXmlSerializer()
         {
             var serializer = new XmlSerializer(typeof(TinnitusMeasurementData));
             string path = Path.Combine(AppContext.BaseDirectory, "data", "tinnitus.xml");
