@@ -377,8 +377,6 @@ namespace NoahData
                 return null;
             }
 
-            double? realComp = null;
-            double? imgComp = null;
             double unitFactor = 100.0; // (100) use MilliMho as default
 
             var unitElement = xComplianceUnit?.NoahImpElement("ArgumentUnit1");
@@ -387,8 +385,8 @@ namespace NoahData
                 xComplianceUnit = unitElement;
             }
 
-            realComp = TypeConverter.Convert<double>(xCompliance.NoahImpElement("ArgumentCompliance1"), 0);
-            imgComp = TypeConverter.Convert<double>(xCompliance.NoahImpElement("ArgumentCompliance2"), 0);
+            var realComp = TypeConverter.Convert<double>(xCompliance.NoahImpElement("ArgumentCompliance1"), 0);
+            var imgComp = TypeConverter.Convert<double>(xCompliance.NoahImpElement("ArgumentCompliance2"), 0);
 
             if (xComplianceUnit != null)
             {
@@ -406,12 +404,7 @@ namespace NoahData
                 }
             }
 
-            if (realComp == null)
-            {
-                return null;
-            }
-
-            return imgComp != null ? Math.Sqrt(Math.Pow((double)realComp / unitFactor, 2) + Math.Pow((double)imgComp / unitFactor, 2)) : (double)realComp / unitFactor;
+            return Math.Sqrt(Math.Pow(realComp / unitFactor, 2) + Math.Pow(imgComp / unitFactor, 2));
         }
 
         private static double? ConvertToCanalVolume(XElement xElement, int probeFrequency = 226)
